@@ -1,0 +1,18 @@
+using UnityEngine;
+
+
+public class WindowMainMenu : Window 
+{
+	public GameObject mainMenuObject;
+
+
+	void Start () 
+	{		
+		return;
+	}
+	
+	void Update () 
+	{
+
+	}
+}
