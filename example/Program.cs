@@ -1,0 +1,19 @@
+// Starts the game as its host would, then reads commands from standard input until it ends.
+using System;
+
+Host.Boot();
+string line;
+while ((line = Console.ReadLine()) != null)
+{
+	if (line.Split('#')[0].Trim().Length == 0)
+		continue;
+	Console.WriteLine("> " + line.Trim());
+	try
+	{
+		Host.Command(line);
+	}
+	catch (Exception e)
+	{
+		Console.WriteLine("cannot " + line.Trim() + ": " + e.Message);
+	}
+}
