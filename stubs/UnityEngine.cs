@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+		internal static readonly List<string> levels = new List<string>();
 
 		// a prefab is kept out of the scene: it neither runs nor is found, only copied
 		public static void Prefab(GameObject prefab)
@@ -32,6 +33,13 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++)
 			{
 				frame++;
+				foreach (string level in levels.ToArray())
+				{
+					levels.Remove(level);
+					foreach (var o in objects.Where(o => o.transform.parent == null && !o.kept).ToArray())
+						Object.DestroyImmediate(o);
+					buildScene(level);
+				}
 				Time.deltaTime = frameTime * Time.timeScale;
 				Time.time += Time.deltaTime;
 				Input.NextFrame();
@@ -68,6 +76,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			coroutines.Clear();
 			doomed.Clear();
+			levels.Clear();
 			errors = 0;
 			Time.time = 0;
 			Time.timeScale = 1;
@@ -386,13 +395,9 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		// every object but those kept by DontDestroyOnLoad goes, then the host builds the scene
-		public static void LoadLevel(string name)
-		{
-			foreach (var o in Engine.objects.Where(o => o.transform.parent == null && !o.kept).ToArray())
-				Object.DestroyImmediate(o);
-			Engine.buildScene(name);
-		}
+		// as in Unity, at the end of the frame every object but those kept by DontDestroyOnLoad goes,
+		// then the host builds the scene
+		public static void LoadLevel(string name) => Engine.levels.Add(name);
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string name)
 		{
