@@ -2,6 +2,7 @@
 // Unity's scenes would hold them, steps frames, and turns commands into the player's touches and the
 // physics events. Everything else is the game's own code.
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -68,15 +69,80 @@ public static class Host
 				rotating.materialSet_2 = new Texture2D(256, 256) { name = "chasis_green" };
 				rotating.materialSet_3 = new Texture2D(256, 256) { name = "chasis_blue" };
 				break;
+			case "MapContain":
+				new GameObject("Map");
+				break;
 			default:
-				throw new ArgumentException("no scene " + name);
+				BuildLevel(int.Parse(name.Substring("Level".Length)));
+				break;
 		}
 	}
+
+	// the tractor at the start facing the goal ahead, the camera and an obstacle
+	static void BuildLevel(int level)
+	{
+		var vehicle = new GameObject("Tractor") { tag = "VEHICLE" };
+		vehicle.AddComponent<Rigidbody>();
+		vehicle.AddComponent<Collider>();
+		vehicle.AddComponent<Renderer>();
+		var body = vehicle.AddComponent<Vehicle>();
+		body.cameraTarget = Child(vehicle, "CameraTarget", new Vector3(0, 1, 0)).gameObject;
+		body.cameraTargetReverse = Child(vehicle, "CameraTargetReverse", new Vector3(0, 1, -1)).gameObject;
+		body.cameraTransform2 = Child(vehicle, "CameraCabin", new Vector3(0, 2, 0.5f));
+		var player = vehicle.AddComponent<PlayerVehicle>();
+		string[] corners = { "FrontLeft", "FrontRight", "BackLeft", "BackRight" };
+		var wheels = new WheelCollider[4];
+		player.wheelTransforms = new Transform[4];
+		for (int i = 0; i < 4; i++)
+		{
+			var at = new Vector3(i % 2 == 0 ? -1 : 1, 0, i < 2 ? 1.5f : -1.5f);
+			wheels[i] = Child(vehicle, corners[i] + "Wheel", at).gameObject.AddComponent<WheelCollider>();
+			wheels[i].isGrounded = true;
+			player.wheelTransforms[i] = Child(vehicle, corners[i] + "Model", at);
+		}
+		player.FrontLeftWheel = wheels[0];
+		player.FrontRightWheel = wheels[1];
+		player.BackLeftWheel = wheels[2];
+		player.BackRightWheel = wheels[3];
+		player.GearRatio = new[] { 4f, 2.5f, 1.6f, 1.1f };
+		player.carTex = new[] { new Material { name = "tractor_a" }, new Material { name = "tractor_b" } };
+		player.centerOfMass = Child(vehicle, "CenterOfMass", new Vector3(0, -0.5f, 0));
+		player.arrow = Child(vehicle, "Arrow", new Vector3(0, 3, 0));
+		player.arrow.gameObject.AddComponent<Renderer>();
+		player.arrowGradient = new Gradient { colorKeys = new[] { new GradientColorKey(new Color(1, 0, 0), 0), new GradientColorKey(new Color(0, 1, 0), 1) } };
+		player.trailHolderRight = Child(vehicle, "TrailHolderRight", new Vector3(1, 0, -1.5f)).gameObject;
+
+		var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+		camera.AddComponent<Camera>();
+		camera.AddComponent<SmoothFollow>();
+		camera.AddComponent<cameraMovement>().turnSpeedLimit = 20;
+
+		var goal = new GameObject("Goal") { tag = "GOAL" };
+		goal.transform.position = new Vector3(0, 0, 200);
+		goal.AddComponent<GoalArea>();
+
+		var obstacle = new GameObject("Rock") { tag = "OBSTACLE" };
+		obstacle.transform.position = new Vector3(4, 0, 60);
+		obstacle.AddComponent<Obstacle>();
+	}
+
+	static Transform Child(GameObject parent, string name, Vector3 localPosition)
+	{
+		var child = new GameObject(name).transform;
+		child.parent = parent.transform;
+		child.localPosition = localPosition;
+		return child;
+	}
+
+	public static T Find<T>() where T : Component => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 
 	public static void Command(string line)
 	{
 		string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		var gm = Singleton<GameManager>.Instance;
+		var player = Find<PlayerVehicle>();
+		var camera = Camera.main;
+		float value = words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0;
 		switch (words[0])
 		{
 			case "frames":
@@ -96,11 +162,77 @@ public static class Host
 				for (int i = 1; i <= 3; i++)
 					Console.WriteLine($"pre-close {i}: {gm.GetPreAdURL(i)} {Size(gm.GetPreBannerTexture(i))}");
 				break;
+			case "select":
+				UnityEngine.Object.Instantiate(gm.prefabs.windowLevelSelection);
+				break;
+			case "level":
+				gm.LoadLevel((int)value);
+				break;
+			case "menu":
+				gm.BackToMenu();
+				break;
+			case "pause":
+				gm.stateManager.PushState(gm.gameStates.pause);
+				break;
+			case "resume":
+				gm.stateManager.PopState();
+				break;
+			case "color":
+				gm.SetVehicleCurrentColor((int)value);
+				var tractor = Find<RotatingTractor>();
+				tractor.UpdateChasisColor();
+				Console.WriteLine("chasis " + tractor.chasisRenderer.materials[0].mainTexture.name);
+				break;
+			case "gas":
+				gm.accelerating = words[1] == "on";
+				break;
+			case "gear":
+				gm.currentGear = words[1] == "reverse" ? 1 : 0;
+				break;
+			case "steer":
+				gm.acumWheelRotation = value;
+				break;
+			case "brake":
+				player.PressBrake();
+				break;
+			case "release":
+				player.ReleaseBrake();
+				break;
+			case "speed":
+				player.rigidbody.velocity = player.transform.forward * value;
+				foreach (var wheel in Wheels(player))
+					wheel.rpm = value / (2 * (float)Math.PI * wheel.radius) * 60;
+				break;
+			case "goal":
+				GameObject.FindGameObjectWithTag("GOAL").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+				break;
+			case "drag":
+				Input.mousePosition = new Vector3(value, 100, 0);
+				camera.gameObject.SendMessage("OnDrag");
+				break;
+			case "doubleclick":
+				camera.gameObject.SendMessage("OnDoubleClick");
+				break;
+			case "vehicle":
+				var follow = camera.GetComponent<SmoothFollow>();
+				Console.WriteLine($"vehicle at {player.transform.position}, velocity {player.rigidbody.velocity}, gear {gm.currentGear} (engine {player.CurrentGear}), camera {gm.GetCurrentCameraIndex()} on {(follow.target ? follow.target.name : "nothing")}, view turned {follow.userRotationY:F1}{(follow.lockedView ? " locked" : "")}");
+				foreach (var wheel in Wheels(player))
+					Console.WriteLine($"  {wheel.name}: motor {wheel.motorTorque:F1}, brake {wheel.brakeTorque:F1}, steer {wheel.steerAngle:F1}");
+				break;
+			case "sound":
+				var music = SoundManager.Instance.gameObject.GetComponents<AudioSource>()[1];
+				Console.WriteLine($"music {(music.clip ? music.clip.name : "none")}, playing {music.isPlaying}, pitch {music.pitch:F2}, volume {music.volume:F2}");
+				Console.WriteLine("sounds started: " + string.Join(", ", AudioSource.started));
+				AudioSource.started.Clear();
+				break;
 			default:
 				Console.WriteLine("unknown command " + words[0]);
 				break;
 		}
 	}
+
+	static WheelCollider[] Wheels(PlayerVehicle player) =>
+		new[] { player.FrontLeftWheel, player.FrontRightWheel, player.BackLeftWheel, player.BackRightWheel };
 
 	static string Size(Texture t) => t == null ? "no texture" : t.width + "x" + t.height;
 }
