@@ -22,5 +22,12 @@ public abstract class GameTest
 			Host.Command(command);
 	}
 
-	protected static T Find<T>() where T : Component => (T)Object.FindObjectOfType(typeof(T));
+	protected static T Find<T>() where T : Component => Host.Find<T>();
+
+	// level n loaded from the main menu, as the level buttons do
+	protected PlayerVehicle Level(int n)
+	{
+		Run("frames 30", "level " + n, "frames 10");
+		return Find<PlayerVehicle>();
+	}
 }
