@@ -33,13 +33,7 @@ namespace UnityEngine
 			for (int i = 0; i < frames; i++)
 			{
 				frame++;
-				foreach (string level in levels.ToArray())
-				{
-					levels.Remove(level);
-					foreach (var o in objects.Where(o => o.transform.parent == null && !o.kept).ToArray())
-						Object.DestroyImmediate(o);
-					buildScene(level);
-				}
+				LoadLevels();
 				Time.deltaTime = frameTime * Time.timeScale;
 				Time.time += Time.deltaTime;
 				Input.NextFrame();
@@ -65,6 +59,19 @@ namespace UnityEngine
 					Object.DestroyImmediate(d.Key);
 				}
 				behaviours.RemoveAll(b => !b);
+				LoadLevels();
+			}
+		}
+
+		// a level loaded during a frame is there at its end; one the host loaded between frames, at the next one's start
+		static void LoadLevels()
+		{
+			foreach (string level in levels.ToArray())
+			{
+				levels.Remove(level);
+				foreach (var o in objects.Where(o => o.transform.parent == null && !o.kept).ToArray())
+					Object.DestroyImmediate(o);
+				buildScene(level);
 			}
 		}
 
