@@ -79,6 +79,9 @@ public class Vehicle : MonoBehaviour {
 		{
 			SoundManager.Instance.StopLoopedSound();
 			SoundManager.Instance.PlaySound("crash", gameObject);
+			if(!crashTriggered)
+				StartCoroutine(CrashCoroutine());
+			crashTriggered = true;
 		}		
 		
 	}
