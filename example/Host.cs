@@ -2,6 +2,7 @@
 // Unity's scenes would hold them, steps frames, and turns commands into the player's touches and the
 // physics events. Everything else is the game's own code.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -70,7 +71,7 @@ public static class Host
 				rotating.materialSet_3 = new Texture2D(256, 256) { name = "chasis_blue" };
 				break;
 			case "MapContain":
-				new GameObject("Map");
+				new GameObject("Map").AddComponent<Rotator>().rotate = new Vector3(0, 2, 0);
 				break;
 			default:
 				BuildLevel(int.Parse(name.Substring("Level".Length)));
@@ -78,7 +79,8 @@ public static class Host
 		}
 	}
 
-	// the tractor at the start facing the goal ahead, the camera and an obstacle
+	// the tractor at the start facing the goal ahead, the camera, an obstacle, an AI car with the trigger
+	// that drives its wheels, and a boost pad
 	static void BuildLevel(int level)
 	{
 		var vehicle = new GameObject("Tractor") { tag = "VEHICLE" };
@@ -124,6 +126,20 @@ public static class Host
 		var obstacle = new GameObject("Rock") { tag = "OBSTACLE" };
 		obstacle.transform.position = new Vector3(4, 0, 60);
 		obstacle.AddComponent<Obstacle>();
+
+		var traffic = new GameObject("Traffic");
+		var car = Child(traffic, "AICar", new Vector3(-3, 0, 40)).gameObject;
+		car.AddComponent<Rigidbody>().isKinematic = true;
+		car.AddComponent<CarCrasher>();
+		car.AddComponent<PathFollowerBridge>().speed = 6;
+		if (level == 2)
+			car.AddComponent<CrashGoal>();
+		var trigger = new GameObject("AIDriveTrigger").AddComponent<triggerAiDrive>();
+		trigger.transform.position = new Vector3(0, 0, 10);
+		trigger.aiWheel = new List<WheelCollider> { Child(car, "AIWheelLeft", new Vector3(-1, 0, 0)).gameObject.AddComponent<WheelCollider>(),
+			Child(car, "AIWheelRight", new Vector3(1, 0, 0)).gameObject.AddComponent<WheelCollider>() };
+
+		new GameObject("BoostPad").AddComponent<Forcer>().transform.position = new Vector3(0, 0, 20);
 	}
 
 	static Transform Child(GameObject parent, string name, Vector3 localPosition)
@@ -203,6 +219,18 @@ public static class Host
 				foreach (var wheel in Wheels(player))
 					wheel.rpm = value / (2 * (float)Math.PI * wheel.radius) * 60;
 				break;
+			case "hit":
+				// a frame passes as the vehicle closes in at that speed
+				Command("speed " + words[2]);
+				Engine.Step();
+				player.gameObject.SendMessage("OnCollisionEnter", new Collision(words[1] == "car" ? Find<CarCrasher>().gameObject : GameObject.FindGameObjectWithTag("OBSTACLE")));
+				break;
+			case "pad":
+				Find<Forcer>().gameObject.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+				break;
+			case "trigger":
+				Find<triggerAiDrive>().gameObject.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+				break;
 			case "goal":
 				GameObject.FindGameObjectWithTag("GOAL").SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
 				break;
@@ -218,6 +246,8 @@ public static class Host
 				Console.WriteLine($"vehicle at {player.transform.position}, velocity {player.rigidbody.velocity}, gear {gm.currentGear} (engine {player.CurrentGear}), camera {gm.GetCurrentCameraIndex()} on {(follow.target ? follow.target.name : "nothing")}, view turned {follow.userRotationY:F1}{(follow.lockedView ? " locked" : "")}");
 				foreach (var wheel in Wheels(player))
 					Console.WriteLine($"  {wheel.name}: motor {wheel.motorTorque:F1}, brake {wheel.brakeTorque:F1}, steer {wheel.steerAngle:F1}");
+				var ai = Find<CarCrasher>();
+				Console.WriteLine($"AI car at {ai.transform.position}, velocity {ai.rigidbody.velocity}, crashed {ai.crashed}, wheels' torque {string.Join(", ", Find<triggerAiDrive>().aiWheel.Select(w => w.motorTorque))}");
 				break;
 			case "sound":
 				var music = SoundManager.Instance.gameObject.GetComponents<AudioSource>()[1];
