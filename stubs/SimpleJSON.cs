@@ -19,7 +19,6 @@ namespace SimpleJSON
 		public JSONNode this[string key] => new JSONNode(element.GetProperty(key));
 		public IEnumerable<JSONNode> AsArray => element.EnumerateArray().Select(e => new JSONNode(e));
 
-		public static implicit operator string(JSONNode node) =>
-			node.element.ValueKind == JsonValueKind.String ? node.element.GetString() : node.element.GetRawText();
+		public static implicit operator string(JSONNode node) => node.element.GetString();
 	}
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
 			download = client.GetByteArrayAsync(url);
 		}
 
-		public bool isDone => download.IsCompleted;
 		byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 

@@ -197,9 +197,6 @@ namespace UnityEngine
 				Engine.Call(b, "Awake");
 			return copy;
 		}
-
-		public override bool Equals(object o) => o is Object other && this == other;
-		public override int GetHashCode() => base.GetHashCode();
 	}
 
 	public class GameObject : Object
@@ -383,7 +380,6 @@ namespace UnityEngine
 			{
 				case WaitForSeconds _: return Time.time >= until;
 				case WWW www: return www.Wait();
-				case AsyncOperation a: return a.isDone;
 				default: return true;
 			}
 		}
