@@ -1,6 +1,6 @@
 // Stands in for the Unity engine (UnityEngine), which can't run here: objects, components and
-// behaviours that really run (Awake, Start, Update, OnDestroy, coroutines), scenes built by the host,
-// time and input. Only the members the game calls, plus Engine, the host's side.
+// behaviours that really run (Awake, Start, FixedUpdate, Update, OnDestroy, coroutines; a frame is one
+// physics step), scenes built by the host, time and input. Only the members the game calls, plus Engine, the host's side.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,6 +48,8 @@ namespace UnityEngine
 						b.started = true;
 						Call(b, "Start");
 					}
+					if (b)
+						Call(b, "FixedUpdate");
 					if (b)
 						Call(b, "Update");
 				}

@@ -128,5 +128,12 @@ public class CrashTests : GameTest
 
 		movement.PressBrake();
 		Assert.Equal(Vector3.zero, car.rigidbody.velocity);
+
+		// turned to face +x, it is pushed along +x
+		gm.acumWheelRotation = 0;
+		car.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
+		Run("frames 2");
+		Assert.True(car.rigidbody.velocity.x > 1);
+		Assert.True(System.Math.Abs(car.rigidbody.velocity.z) < 0.01f);
 	}
 }

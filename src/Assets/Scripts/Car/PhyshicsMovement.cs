@@ -16,11 +16,11 @@ public class PhyshicsMovement : MonoBehaviour {
 		myRigidBody = GetComponent<Rigidbody>();
 	}
 	
-	void Update () 
+	void FixedUpdate () 
 	{
 		if(Singleton<GameManager>.Instance.accelerating)
 		{
-			myRigidBody.AddForce(speed*Vector3.forward);
+			myRigidBody.AddForce(speed*transform.forward);
 			
 		}
 		else
