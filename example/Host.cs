@@ -168,7 +168,7 @@ public static class Host
 				Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
 				break;
 			case "status":
-				Console.WriteLine($"state {gm.stateManager.GetCurrentState().GetType().Name}, level {gm.currentLevelIndex}, unlocked {PlayerInfo.currentUnlockedLevel}, play {PlayerInfo.currentPlay}, volume {gm.soundVolume}, timeScale {Time.timeScale}");
+				Console.WriteLine($"state {gm.stateManager.GetCurrentState()?.GetType().Name ?? "none"}, level {gm.currentLevelIndex}, unlocked {PlayerInfo.currentUnlockedLevel}, play {PlayerInfo.currentPlay}, volume {gm.soundVolume}, timeScale {Time.timeScale}");
 				Console.WriteLine("windows: " + string.Join(", ", Engine.objects.Where(o => o.GetComponent<Window>() != null).Select(o => o.name)));
 				Console.WriteLine($"banner shown {AdMobAndroid.bannerShown}, hidden {AdMobAndroid.bannerHidden}; interstitial ready {AdMobAndroid.interstitialReady}, pending {gm.isInterstitialPending()}");
 				break;

@@ -69,6 +69,11 @@ public class LevelTests : GameTest
 		Assert.IsType<ActionPhase>(gm.stateManager.GetCurrentState());
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(player.transform.position.z > at.z);
+
+		// resuming at the menu pops its only state, and the game runs on without one
+		Run("menu", "frames 30", "resume", "frames 2");
+		Assert.Null(gm.stateManager.GetCurrentState());
+		Assert.Equal(0, Engine.errors);
 	}
 
 	[Fact]

@@ -31,7 +31,8 @@ public class StateManagerTests
 
 		Assert.Same(c, states.GetCurrentState());
 		Assert.Single(states.GetStateStack());
+		Assert.Null(states.PopState());
 		Assert.Equal(new[] { "a enter", "a exit", "b enter", "b exit", "a enter", "a exit", "b enter",
-			"b exit", "b exit", "a exit", "c enter" }, log);
+			"b exit", "b exit", "a exit", "c enter", "c exit" }, log);
 	}
 }

@@ -247,7 +247,8 @@ public class GameManager : Singleton<GameManager>
 	
     void Update()
     {
-        stateManager.GetCurrentState().Update();
+        if (stateManager.GetCurrentState() != null)
+            stateManager.GetCurrentState().Update();
 		
 		if (Input.GetKeyDown(KeyCode.Escape) && !isPreCloseOpen()) 
 		{	

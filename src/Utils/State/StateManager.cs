@@ -28,7 +28,7 @@ public class StateManager
             Debug.Log("popping state:  " + currentState.ToString());
 
 
-        currentState = stateStack.Peek();
+        currentState = stateStack.Count > 0 ? stateStack.Peek() : null;
 
         if (currentState != null)
             currentState.OnEnter();
