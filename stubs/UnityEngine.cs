@@ -1,6 +1,7 @@
 // Stands in for the Unity engine (UnityEngine), which can't run here: objects, components and
 // behaviours that really run (Awake, Start, FixedUpdate, Update, OnDestroy, coroutines; a frame is one
-// physics step), scenes built by the host, time and input. Only the members the game calls, plus Engine, the host's side.
+// physics step), scenes built by the host, time and input. Only the members the game calls, plus Engine,
+// the host's side.
 using System;
 using System.Collections;
 using System.Collections.Generic;
