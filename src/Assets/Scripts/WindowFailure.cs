@@ -8,8 +8,6 @@ public class WindowFailure : Window
 		AdMobAndroid.createBanner("YOUR_BANNER_AD_UNIT_ID",
 		                          AdMobAndroidAd.phone320x50, AdMobAdPlacement.BottomCenter);
 		Singleton<GameManager>.Instance.resetBannerData();
-		return;
-	
 	}
 
 	void Update () 
@@ -21,6 +19,5 @@ public class WindowFailure : Window
 	void OnDestroy()
 	{
 		AdMobAndroid.destroyBanner();
-		return;
 	}
 }

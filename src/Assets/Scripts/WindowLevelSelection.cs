@@ -16,13 +16,10 @@ public class WindowLevelSelection : Window
 			AdMobAndroid.createBanner("YOUR_BANNER_AD_UNIT_ID",
 			                          AdMobAndroidAd.phone320x50, AdMobAdPlacement.BottomRight);
 		}
-		
-		return;
 	}
 
 	void OnDestroy()
 	{
 		AdMobAndroid.destroyBanner();
-		return;
 	}
 }

@@ -8,7 +8,6 @@ public class WindowMainMenu : Window
 
 	void Start () 
 	{		
-		return;
 	}
 	
 	void Update () 

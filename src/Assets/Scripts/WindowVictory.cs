@@ -9,13 +9,10 @@ public class WindowVictory : Window
 		
 		AdMobAndroid.createBanner("YOUR_BANNER_AD_UNIT_ID",
 		                          AdMobAndroidAd.phone320x50, AdMobAdPlacement.BottomCenter);
-		return;
-	
 	}
 	
 	void OnDestroy()
 	{
 		AdMobAndroid.destroyBanner();
-		return;
 	}
 }

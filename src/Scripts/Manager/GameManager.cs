@@ -314,7 +314,6 @@ public class GameManager : Singleton<GameManager>
 	public void resetBannerData()
 	{
 		StartCoroutine(FetchBannerData());
-		return;
 	}
 	
 	IEnumerator FetchBannerData()
