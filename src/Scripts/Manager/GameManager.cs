@@ -53,7 +53,7 @@ public class GameManager : Singleton<GameManager>
 		PlayerInfo.Init();
 		PlayerInfo.currentPlay++;
 		
-		if (PlayerInfo.currentPlay > 4)
+		if (PlayerInfo.currentPlay > Constants.PLAY_COUNT)
 			PlayerInfo.currentPlay = 1;
 		
 		PlayerInfo.SaveValues();

@@ -16,11 +16,10 @@ public class Victory : IGameState
 		GoogleAnalytics.instance.LogScreen("Victory level "+(Singleton<GameManager>.Instance.currentLevelIndex-1));
         Time.timeScale = 0;
 		
-		GameObject newGO;
-		if (Singleton<GameManager>.Instance.currentLevelIndex <= 21)
-			newGO = Object.Instantiate(Singleton<GameManager>.Instance.prefabs.windowVictory) as GameObject;
+		if (Singleton<GameManager>.Instance.currentLevelIndex <= Constants.LEVEL_COUNT)
+			Object.Instantiate(Singleton<GameManager>.Instance.prefabs.windowVictory);
 		else
-			newGO = Object.Instantiate(Singleton<GameManager>.Instance.prefabs.windowEndGame) as GameObject;
+			Object.Instantiate(Singleton<GameManager>.Instance.prefabs.windowEndGame);
 		SoundManager.Instance.StopLoopedSound();
 		
 		if (!Singleton<GameManager>.Instance.isInterstitialPending())
