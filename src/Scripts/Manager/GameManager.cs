@@ -322,7 +322,7 @@ public class GameManager : Singleton<GameManager>
 		yield return wwwJSON;	
 			
 		JSONNode rootNode = JSON.Parse(wwwJSON.text);
-		int randomVal = Mathf.RoundToInt(UnityEngine.Random.Range(1,5));
+		int randomVal = UnityEngine.Random.Range(1,5);
 		
 		foreach(JSONNode node in rootNode["slots"].AsArray)
 		{

@@ -154,7 +154,7 @@ public class SoundManager : MonoBehaviour
 	public float GetMusicTime()
 	{
 		if(musicInstance != null && musicInstance.clip != null)
-			return (float)musicInstance.timeSamples / (float)musicInstance.clip.frequency;
+			return (float)musicInstance.timeSamples / musicInstance.clip.frequency;
 		
 		return 0;
 	}
