@@ -7,7 +7,7 @@ public class Defeat : IGameState
 	{
 	}
 	
-    public void Initialize(int attackIndex)
+    public void Initialize(int index)
     {
     }
 	

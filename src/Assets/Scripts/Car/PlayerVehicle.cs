@@ -70,7 +70,7 @@ public class PlayerVehicle : MonoBehaviour {
 	private bool engineStarted = false;
 	private int soundGear = 0;
 	private float brakePower = 0;
-	private bool bakePressed = false;
+	private bool brakePressed = false;
 	
 	private Vehicle vehicle;
 	
@@ -104,11 +104,11 @@ public class PlayerVehicle : MonoBehaviour {
 	{
 		if(arrow)
 		{
-			var go = GameObject.FindGameObjectWithTag("GOAL").transform;
+			var goal = GameObject.FindGameObjectWithTag("GOAL").transform;
 			
-			var rot = Quaternion.LookRotation(go.position-arrow.position,arrow.up);	
+			var rot = Quaternion.LookRotation(goal.position-arrow.position,arrow.up);	
 			
-			var dist = Vector3.Distance(transform.position,go.position) - 1f;
+			var dist = Vector3.Distance(transform.position,goal.position) - 1f;
 			var distRatio = Mathf.Clamp01(40f / dist);
 			
 			arrow.renderer.material.SetColor("_TintColor",arrowGradient.Evaluate(distRatio));
@@ -439,7 +439,7 @@ public class PlayerVehicle : MonoBehaviour {
 				SoundManager.Instance.StopMusic();
 		}
 		
-		if(bakePressed)
+		if(brakePressed)
 			this.Brake();
 	}
 	
@@ -486,7 +486,7 @@ public class PlayerVehicle : MonoBehaviour {
 		SoundManager.Instance.PlaySound("brakes",gameObject);
 		SoundManager.Instance.StopLoopedSound();
 		playingSound = false;
-		bakePressed = true;
+		brakePressed = true;
 	}
 	
 	private void Brake()
@@ -520,7 +520,7 @@ public class PlayerVehicle : MonoBehaviour {
 		FrontLeftWheel.brakeTorque = DEFAULT_BRAKE_TORQUE;
 		FrontRightWheel.brakeTorque = DEFAULT_BRAKE_TORQUE;
 		brakePower = 0;
-		bakePressed = false;
+		brakePressed = false;
 	}
 	
 	public float GetRPM()

@@ -13,9 +13,9 @@ public static class Constants
 	#endregion
 
 
-	#region Level Preffix
+	#region Level Prefix
 	public const string LEVEL_LOADING = "Loading";
-	public const string LEVE_SUFFIX = "Level";
+	public const string LEVEL_PREFIX = "Level";
 	public const string LEVEL_MAIN_MENU = "MainMenu";
 	public const string LEVEL_MAP_CONTAIN = "MapContain";
 	#endregion

@@ -7,11 +7,11 @@ public class Rotator : MonoBehaviour
 
     void Update()
     {
-		Space a  = Space.World;
+		Space space  = Space.World;
 		if(relativeRotation){
-		 a  = Space.Self;
+		 space  = Space.Self;
 		}
-        transform.Rotate(rotate * Time.deltaTime * 10, a);
+        transform.Rotate(rotate * Time.deltaTime * 10, space);
 
     }
 }
