@@ -45,9 +45,9 @@ public static class EffectManager
 	/// <summary>
 	/// Plays the unparented effect.
 	/// </summary>
-	/// <returns>The unparented effect.</returns>
+	/// <returns>Time the effect actually lasts.</returns>
 	/// <param name="effectPrefab">Effect prefab.</param>
-	/// <param name="pos">Position.</param>
+	/// <param name="pos">Position of the effect.</param>
 	public static float PlayUnparentedEffect(GameObject effectPrefab, Vector3 pos)
 	{		
 		currentEffectGO = (GameObject)Object.Instantiate(effectPrefab, pos, effectPrefab.transform.rotation);
@@ -57,11 +57,11 @@ public static class EffectManager
 	}
 	
 	/// <summary>
-	/// Sets the and play.
+	/// Sets the effect to be destroyed once it has played, unless it loops.
 	/// </summary>
-	/// <returns>The and play.</returns>
+	/// <returns>Time the effect actually lasts.</returns>
 	/// <param name="currentEffectGO">Current effect game object.</param>
-	/// <param name="time">Time.</param>
+	/// <param name="time">Time the effect is going to last (0: its own duration).</param>
 	/// <param name="loop">If set to <c>true</c> loop.</param>
 	private static float SetAndPlay(GameObject currentEffectGO, float time = 0, bool loop = false)
 	{
@@ -84,9 +84,9 @@ public static class EffectManager
 	}
 	
 	/// <summary>
-	/// Sets the and play.
+	/// Sets the effect and its parent to be destroyed once it has played.
 	/// </summary>
-	/// <returns>The and play.</returns>
+	/// <returns>Time the effect actually lasts.</returns>
 	/// <param name="currentEffectGO">Current effect game object.</param>
 	/// <param name="parentGO">Parent game object.</param>
 	private static float SetAndPlay(GameObject currentEffectGO, GameObject parentGO)
@@ -111,19 +111,19 @@ public static class EffectManager
     /// <returns>True if is playing, false otherwise.</returns>
     public static bool IsEffectPlaying(GameObject prefab, GameObject target)
     {
-        Stack<Transform> s = new Stack<Transform>();
-        s.Push(target.transform);
+        Stack<Transform> nodes = new Stack<Transform>();
+        nodes.Push(target.transform);
 
-        while (s.Count != 0)
+        while (nodes.Count != 0)
         {
-            Transform node = s.Pop();
+            Transform node = nodes.Pop();
             if (prefab.name == node.gameObject.name)
             {
                 return true;
             }
-            foreach (Transform t in node)
+            foreach (Transform child in node)
             {
-                s.Push(t);
+                nodes.Push(child);
             }
         }
         return false;
