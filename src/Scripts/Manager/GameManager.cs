@@ -398,7 +398,7 @@ public class GameManager : Singleton<GameManager>
     /// <summary>
     /// Sets the current index of the vehicle's color.
     /// </summary>
-    /// <param name="index">Index.</param>
+    /// <param name="colorIndex">Index of the color.</param>
     public void SetVehicleCurrentColor(int colorIndex)
     {
         currentColorIndex = colorIndex;
